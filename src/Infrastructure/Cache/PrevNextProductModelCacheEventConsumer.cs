@@ -3,7 +3,6 @@ using Nop.Core.Caching;
 using Nop.Core.Domain.Catalog;
 using Nop.Core.Events;
 using Nop.Services.Events;
-using ObneRia.Nop.Services.Caching;
 
 namespace ObneRia.Nop.Plugins.PrevNextProduct.Infrastructure.Cache
 {

@@ -1,0 +1,10 @@
+namespace ObneRia.Nop.Services.Helpers
+{
+    public interface IAclHelper
+    {
+    }
+
+    public class AclHelper : IAclHelper
+    {
+    }
+}
