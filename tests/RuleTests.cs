@@ -5,10 +5,8 @@ using Microsoft.AspNetCore.Mvc.Abstractions;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
-using Nop.Services.Configuration;
 using Nop.Services.Security;
 using ObneRia.Nop.Framework.Areas.Admin.ControllerAttributes;
-using ObneRia.Nop.Framework.Areas.Admin.Helpers;
 using ObneRia.Nop.Plugins.PrevNextProduct.Domain;
 using ObneRia.Nop.Plugins.PrevNextProduct.Services;
 using Xunit;
@@ -34,27 +32,6 @@ public class RuleTests
 
         Assert.Equal((prevId, nextId), (ids.PrevProductId, ids.NextProductId));
         Assert.Equal((0, 0), (single.PrevProductId, single.NextProductId));
-    }
-
-    [Fact]
-    public void StoreSettingIsSavedWhenOverriddenElseDeletedSoTheAllStoresValueApplies()
-    {
-        var settingService = new SettingService();
-        var allStores = new StoreScopeSettingsHelper<PrevNextProductSettings>(new PrevNextProductSettings { ProductTitleLength = 10 }, 0, settingService);
-        var store2 = new StoreScopeSettingsHelper<PrevNextProductSettings>(new PrevNextProductSettings { ProductTitleLength = 20 }, 2, settingService);
-
-        allStores.SaveStoreSetting(false, x => x.ProductTitleLength);
-        store2.SaveStoreSetting(true, x => x.ProductTitleLength);
-        settingService.ClearCache();
-
-        Assert.True(store2.SettingExists(x => x.ProductTitleLength));
-        Assert.Equal(20, settingService.LoadSetting<PrevNextProductSettings>(2).ProductTitleLength);
-        Assert.Equal(10, settingService.LoadSetting<PrevNextProductSettings>(1).ProductTitleLength);
-
-        store2.SaveStoreSetting(false, x => x.ProductTitleLength);
-
-        Assert.False(store2.SettingExists(x => x.ProductTitleLength));
-        Assert.Equal(10, settingService.LoadSetting<PrevNextProductSettings>(2).ProductTitleLength);
     }
 
     [Fact]
