@@ -63,7 +63,7 @@ foreach (var store in catalog.Stores)
 
 foreach (var item in catalog.Products)
 {
-    var product = new Product { Id = item.Id, Name = item.Name };
+    var product = new Product { Id = item.Id, Name = item.Name, Published = true };
     app.Services.GetRequiredService<IRepository<Product>>().Insert(product);
     foreach (var productCategory in item.Categories)
     {

@@ -99,6 +99,12 @@ namespace Nop.Core.Domain.Catalog
     public class Product : BaseEntity
     {
         public string Name { get; set; }
+
+        public bool Published { get; set; }
+
+        public bool Deleted { get; set; }
+
+        public bool LimitedToStores { get; set; }
     }
 
     public class ProductCategory : BaseEntity
@@ -137,6 +143,11 @@ namespace Nop.Core.Domain.Stores
 
     public class StoreMapping : BaseEntity
     {
+        public int EntityId { get; set; }
+
+        public string EntityName { get; set; }
+
+        public int StoreId { get; set; }
     }
 }
 

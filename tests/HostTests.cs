@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using Nop.Core.Domain.Catalog;
+using Nop.Core.Domain.Stores;
 using Nop.Core.Events;
 using Nop.Data;
 using Nop.Services.Events;
@@ -45,16 +46,23 @@ public class HostTests
     }
 
     [Fact]
-    public async Task WidgetShowsNothingWhenDisabledOrAloneAndTakesTheFirstMapping()
+    public async Task WidgetShowsNothingWhenDisabledOrAloneAndTakesTheFirstMappingWithoutHiddenProducts()
     {
         using var factory = new WebApplicationFactory<Program>();
         var client = factory.CreateClient();
+        var products = factory.Services.GetRequiredService<IRepository<Product>>().Table;
+        products.First(x => x.Id == 4).Published = false;
+        products.First(x => x.Id == 1).Deleted = true;
+        products.First(x => x.Id == 3).LimitedToStores = true;
+        factory.Services.GetRequiredService<IRepository<StoreMapping>>().Insert(new StoreMapping { EntityId = 3, EntityName = nameof(Product), StoreId = 1 });
         Assert.DoesNotContain("prev-next-holder", await client.GetStringAsync("/basic-phone"));
 
         await SaveSettings(client, "EnablePrevNextProduct=true&ProductTitleLength=50");
 
         Assert.DoesNotContain("prev-next-holder", await client.GetStringAsync("/gift-card"));
-        Assert.Contains("<a class=\"previous-product\" href=\"/flip-phone\">", await client.GetStringAsync("/rugged-outdoor-phone"));
+        Assert.Contains("<a class=\"previous-product\" href=\"/basic-phone\">", await client.GetStringAsync("/rugged-outdoor-phone"));
+        var secondStore = factory.CreateClient(new WebApplicationFactoryClientOptions { BaseAddress = new Uri("http://127.0.0.1") });
+        Assert.DoesNotContain("prev-next-holder", await secondStore.GetStringAsync("/rugged-outdoor-phone"));
     }
 
     [Fact]

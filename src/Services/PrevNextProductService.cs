@@ -76,7 +76,9 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Services
                 // Rows are ordered by the product-category mapping's display order, not by product
                 // name or id.
                 var query = from pc in _productCategoryRepository.Table
-                            where pc.CategoryId == productCategoryId
+                            where pc.CategoryId == productCategoryId && pc.Product.Published && !pc.Product.Deleted
+                            where _catalogSettings.IgnoreStoreLimitations || !pc.Product.LimitedToStores || _storeMappingRepository.Table.Any(sm =>
+                                sm.EntityName == nameof(Product) && sm.EntityId == pc.Product.Id && sm.StoreId == _storeContext.CurrentStore.Id)
                             orderby pc.DisplayOrder
                             select pc;
 
