@@ -66,8 +66,9 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Services
 
         public IList<int> GetProductIdsSortedByDisplayOrder(int productCategoryId)
         {
+            var storeId = _storeContext.CurrentStore.Id;
             var cacheKey = _cacheKeyService.PrepareKeyForDefaultCache(PRODUCTIDS_BY_CATEGORYID,
-                productCategoryId, _storeContext.CurrentStore.Id, _catalogSettings.IgnoreStoreLimitations);
+                productCategoryId, storeId, _catalogSettings.IgnoreStoreLimitations);
 
             // The id list is built once per key and then served from the static cache until an
             // entity event removes the prefix.
@@ -78,7 +79,7 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Services
                 var query = from pc in _productCategoryRepository.Table
                             where pc.CategoryId == productCategoryId && pc.Product.Published && !pc.Product.Deleted
                             where _catalogSettings.IgnoreStoreLimitations || !pc.Product.LimitedToStores || _storeMappingRepository.Table.Any(sm =>
-                                sm.EntityName == nameof(Product) && sm.EntityId == pc.Product.Id && sm.StoreId == _storeContext.CurrentStore.Id)
+                                sm.EntityName == nameof(Product) && sm.EntityId == pc.Product.Id && sm.StoreId == storeId)
                             orderby pc.DisplayOrder
                             select pc;
 
