@@ -69,7 +69,7 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Controllers
         }
         
         [HttpPost]
-        public ActionResult Settings(PrevNextProductSettingsModel demosSettingsModel)
+        public ActionResult Settings(PrevNextProductSettingsModel prevNextProductSettingsModel)
         {
             if (!ModelState.IsValid)
             {
@@ -78,7 +78,7 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Controllers
 
             // Turning the setting on also activates the widget; turning it off does not remove it
             // from active widgets.
-            if (demosSettingsModel.EnablePrevNextProduct)
+            if (prevNextProductSettingsModel.EnablePrevNextProduct)
             {
                 // widget should be automatically installed in order to be active
                 if (!_widgetSettings.ActiveWidgetSystemNames.Contains(Plugin.SystemName))
@@ -92,11 +92,11 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Controllers
 
             // The helper decides per property whether to save for the store or for all stores,
             // based on the override flags.
-            var helper = new StoreScopeSettingsHelper<PrevNextProductSettings>(demosSettingsModel.ToEntity(), storeScope, _settingService);
+            var helper = new StoreScopeSettingsHelper<PrevNextProductSettings>(prevNextProductSettingsModel.ToEntity(), storeScope, _settingService);
 
-            helper.SaveStoreSetting(demosSettingsModel.EnablePrevNextProduct_OverrideForStore, x => x.EnablePrevNextProduct);
-            helper.SaveStoreSetting(demosSettingsModel.EnableProductLooping_OverrideForStore, x => x.EnableProductLooping);
-            helper.SaveStoreSetting(demosSettingsModel.ProductTitleLength_OverrideForStore, x => x.ProductTitleLength);
+            helper.SaveStoreSetting(prevNextProductSettingsModel.EnablePrevNextProduct_OverrideForStore, x => x.EnablePrevNextProduct);
+            helper.SaveStoreSetting(prevNextProductSettingsModel.EnableProductLooping_OverrideForStore, x => x.EnableProductLooping);
+            helper.SaveStoreSetting(prevNextProductSettingsModel.ProductTitleLength_OverrideForStore, x => x.ProductTitleLength);
             
             //clearing the settings cache
             this._settingService.ClearCache();
