@@ -15,7 +15,6 @@ using ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Models;
 
 namespace ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Controllers
 {
-    #region snippet1
     [ManagePluginsAdminAuthorize(Plugin.SystemName, false)]
     public class PrevNextProductAdminController : Base7SpikesAdminController
     {
@@ -106,5 +105,4 @@ namespace ObneRia.Nop.Plugins.PrevNextProduct.Areas.Admin.Controllers
             return RedirectToAction("Settings");
         }
     }
-    #endregion
 }
